@@ -1,0 +1,8 @@
+namespace ClsModel
+{
+    public class ClsRedeemPointProductModel
+    {
+        public int RedeemID { get; set; }
+        public int ProductID { get; set; }
+    }
+}
