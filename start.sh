@@ -6,10 +6,10 @@ cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 
-if ! mysqladmin ping --silent 2>/dev/null; then
+if ! mysqladmin ping --silent >/dev/null 2>&1; then
     mkdir -p /run/mysqld && chown mysql: /run/mysqld
     (mysqld_safe >/dev/null 2>&1 &)
-    for i in $(seq 60); do mysqladmin ping --silent 2>/dev/null && break; sleep 1; done
+    for i in $(seq 60); do mysqladmin ping --silent >/dev/null 2>&1 && break; sleep 1; done
 fi
 mysql -e "CREATE DATABASE IF NOT EXISTS pos; CREATE USER IF NOT EXISTS 'pos'@'localhost' IDENTIFIED BY 'pos';
     GRANT ALL ON pos.* TO 'pos'@'localhost';"

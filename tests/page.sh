@@ -33,10 +33,10 @@ test_open_products() {
     equal "$(ticked cblProDept)" "1,2"
     has 'P001:Coffee'; has 'P005:Muffin'; hasnt 'P004:Bagel'; hasnt 'P006:Chips'
     equal "$(ticked chkListProduct)" "1,3"
-    hasnt 'id="btnAddData" disabled'
+    hasnt 'disabled="disabled" id="btnAddData"'
     get "type=1&id=2"
     hasnt 'id="chkListProduct"'
-    has 'disabled="disabled"'
+    has 'disabled="disabled" id="btnAddData"'
 }
 
 test_search() {
@@ -47,7 +47,7 @@ test_search() {
     has 'onclick="javascript:return validatedata();'
     post "type=1&id=1" "txtMaterialCode=X9" btnSearch=Search
     hasnt 'id="chkListProduct"'
-    has 'disabled="disabled"'
+    has 'disabled="disabled" id="btnAddData"'
 }
 
 test_save_products() {
