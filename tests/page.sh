@@ -18,7 +18,7 @@ post() {
     P=$(curl -s -i -m 120 -b "$JAR" -c "$JAR" "$URL?$q" "${args[@]}")
 }
 # tick LIST VALUE: the form field of a CheckBoxList item, by its value
-tick() { grep -o "name=\"$1\\\$[0-9]*\"[^>]*value=\"$2\"" <<< "$P" | sed 's/name="\([^"]*\)".*/\1/' | sed "s/\$/=$2/"; }
+tick() { grep -o "name=\"$1\\\$[0-9]*\"[^>]*value=\"$2\"" <<< "$P" | sed "s/name=\"\([^\"]*\)\".*/\1=$2/"; }
 # ticked LIST: the values of its ticked items
 ticked() { grep -o "name=\"$1\\\$[0-9]*\" checked=\"checked\" value=\"[0-9]*\"" <<< "$P" | grep -o '[0-9]*"$' | tr -d '"' | paste -sd,; }
 has() { grep -qF -- "$1" <<< "$P" || { echo "  expected: $1"; return 1; }; }
