@@ -42,8 +42,8 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         
-        Session["LangID"] = 2;
-        Session["StaffID"] = 1;
+        Session["LangID"] = Session["LangID"] ?? WebConfigurationManager.AppSettings["LangID"];
+        Session["StaffID"] = Session["StaffID"] ?? WebConfigurationManager.AppSettings["StaffID"];
         lbHeader.Text = "";
         lbBackMainPage.Text = "<a href='RedeemManagement.aspx'>Main Page</a>";
 

@@ -37,6 +37,11 @@ test_open_products() {
     get "type=1&id=2"
     hasnt 'id="chkListProduct"'
     has 'disabled="disabled" id="btnAddData"'
+    # with no sign-in and no fallback account in web.config, a visitor gets nothing to edit
+    cp src/web.config "$JAR.config"
+    sed -i '/"LangID"\|"StaffID"/d' src/web.config
+    P=$(curl -s -m 120 "$URL?type=1&id=1"; mv "$JAR.config" src/web.config)
+    hasnt 'Select Product'; hasnt 'id="type1"'
 }
 
 test_search() {
