@@ -22,7 +22,7 @@
             <h3>Product Department</h3>
             <asp:CheckBoxList ID="cblProDept" runat="server" />
             Product Code <asp:TextBox ID="txtMaterialCode" runat="server" />
-            <asp:Button ID="btnSearch" runat="server" Text="Search" OnClick="ShowReportStockcard_Click" />
+            <asp:Button ID="btnSearch" runat="server" Text="Search" OnClick="btnSearch_Click" />
             <asp:Panel ID="panelProduct" runat="server">
                 <h3>Products</h3>
                 <asp:CheckBoxList ID="chkListProduct" runat="server" />

@@ -289,7 +289,7 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
         Response.Redirect("addRedeemManagement.aspx?id=" + id);
     }
 
-    protected void ShowReportStockcard_Click(object sender, EventArgs e)
+    protected void btnSearch_Click(object sender, EventArgs e)
     {
         string id = "0";
         string code = txtMaterialCode.Text;
