@@ -62,13 +62,13 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
 
             if (Request.QueryString.Get("type") != null)
             {
-                type = Request.QueryString.Get("type").ToString();
+                type = Request.QueryString.Get("type");
             }
 
             Session["PageRedeemType"] = type;
             if (Request.QueryString.Get("id") != null)
             {
-                id = Request.QueryString.Get("id").ToString();
+                id = Request.QueryString.Get("id");
             }
            
             if (type == "1" || Session["PageRedeemType"].ToString() == "1")
@@ -107,8 +107,7 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
                         int count = 0;
 
                         // Get Selection
-                        DataTable DtSelPro = new DataTable();
-                        count = 0;
+                        DataTable DtSelPro;
                         for (int j = 0; j < dt.Rows.Count; j++)
                         {
                             count++;
@@ -240,17 +239,17 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
 
         if (Request.QueryString.Get("type") != null)
         {
-            type = Request.QueryString.Get("type").ToString();
+            type = Request.QueryString.Get("type");
         }
 
         if (Request.QueryString.Get("id") != null)
         {
-            id = Request.QueryString.Get("id").ToString();
+            id = Request.QueryString.Get("id");
         }
 
         if (type == "1")
         {
-            ClsRedeemPointProductModel RedeemPoint = new ClsRedeemPointProductModel();
+            ClsRedeemPointProductModel RedeemPoint;
             List<ClsRedeemPointProductModel> lstPoints = new List<ClsRedeemPointProductModel>();
 
             for (int i = 0; i < chkListProduct.Items.Count; i++)
@@ -283,7 +282,7 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
 
         if (Request.QueryString.Get("id") != null)
         {
-            id = Request.QueryString.Get("id").ToString();
+            id = Request.QueryString.Get("id");
         }
 
         Response.Redirect("addRedeemManagement.aspx?id=" + id);
@@ -303,7 +302,7 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
 
         if (Request.QueryString.Get("id") != null)
         {
-            id = Request.QueryString.Get("id").ToString();
+            id = Request.QueryString.Get("id");
         }
 
         DataTable dt = pointProductService.getRedeemPointProductByID(db, conn, id);
@@ -365,7 +364,7 @@ public partial class Redeem_addRedeemManagementOption : System.Web.UI.Page
 
     protected void deleteOldProduct(string id)
     {
-        ClsRedeemPointProductModel RedeemPoint = new ClsRedeemPointProductModel();
+        ClsRedeemPointProductModel RedeemPoint;
         List<ClsRedeemPointProductModel> lstPoints = new List<ClsRedeemPointProductModel>();
 
         if (id != "")
